@@ -224,6 +224,7 @@ namespace HermitCrabInSpace {
 				sectorText = "Endless Mode unlocked!";
 
 			ui.TextureInfo = makeTextureInfoFromText (sectorText);
+			sectorFont.Dispose ();
 			ui.Scale = ui.TextureInfo.TextureSizef;
 			ui.Pivot = new Vector2 (.5f, .5f);
 			ui.Position = new Vector2(width/2, height*.65f);
@@ -263,6 +264,8 @@ namespace HermitCrabInSpace {
 			audioOffTI.Dispose ();
 			audioOnTI.Texture.Dispose ();
 			audioOnTI.Dispose ();
+			loadingText.TextureInfo.Texture.Dispose ();
+			loadingText.TextureInfo.Dispose ();
 			beepSound.Dispose();
 			beepSoundPlayer.Dispose();
 		}

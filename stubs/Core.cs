@@ -128,6 +128,7 @@ namespace Sce.PlayStation.Core.Imaging
 		readonly int size;
 		public Font (string fileName, int size, FontStyle style) { Resource.Read (fileName); this.size = size; }
 		public int GetTextWidth (string text) { return text.Length * size * 3 / 5; }
+		public void Dispose () {}
 	}
 
 	// Draws no glyphs: the pixels it hands out remember the text, which names the texture they fill.
