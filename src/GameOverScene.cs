@@ -37,12 +37,12 @@ namespace HermitCrabInSpace {
 			muteGame = _muteGame;
 			usingEndless = _usingEndless;
 			this.endlessUnlocked = _endlessUnlocked;
-			bool videDicToris = false;
+			bool justUnlockedEndless = false;
 			// Only the first win unlocks Endless Mode and saves the flag; a later win with it
 			// already unlocked saves nothing and shows no text.
 			if (win && this.endlessUnlocked == false) { 
 				this.endlessUnlocked = true;
-				videDicToris = true;
+				justUnlockedEndless = true;
 				saveEndlessUnlock();
 			}
 
@@ -85,8 +85,8 @@ namespace HermitCrabInSpace {
 			sectorText = null;
 			// A normal win shows no text at all; a loss shows the distance, and a first win shows
 			// the unlock message instead.
-			if (win == false || videDicToris) {
-				sectorText = getSectorText (sectorNum, usingEndless, videDicToris);
+			if (win == false || justUnlockedEndless) {
+				sectorText = getSectorText (sectorNum, usingEndless, justUnlockedEndless);
 				AddChild (sectorText);
 			}
 
@@ -197,7 +197,7 @@ namespace HermitCrabInSpace {
 			}	
 		}
 
-		public SpriteUV getSectorText(int num, bool endless, bool endlessUnlocked) {
+		public SpriteUV getSectorText(int num, bool endless, bool justUnlockedEndless) {
 			SpriteUV ui = new SpriteUV();
 			float width = Director.Instance.GL.Context.GetViewport().Width;
 			float height = Director.Instance.GL.Context.GetViewport().Height;
@@ -220,7 +220,7 @@ namespace HermitCrabInSpace {
 			}
 
 			// The unlock message takes priority over both the sector and the wave text.
-			if (endlessUnlocked)
+			if (justUnlockedEndless)
 				sectorText = "Endless Mode unlocked!";
 
 			ui.TextureInfo = makeTextureInfoFromText (sectorText);
