@@ -185,13 +185,13 @@ namespace HermitCrabInSpace {
 		public void saveEndlessUnlock() {
 			string s;
 			s = "unlocked";
-				byte[] muteData = Encoding.Unicode.GetBytes (s);
+				byte[] unlockData = Encoding.Unicode.GetBytes (s);
 
 			// Writes the word "unlocked" as UTF-16 bytes and replaces any earlier contents of the
 			// file.
 			using (var stream = File.Open ("/Documents/endlessUnlockData.dat", FileMode.Create)) {
-					stream.SetLength (muteData.Length);
-					stream.Write (muteData, 0, muteData.Length);
+					stream.SetLength (unlockData.Length);
+					stream.Write (unlockData, 0, unlockData.Length);
 					stream.Close ();
 					Console.WriteLine ("saved unlock!");
 			}	
