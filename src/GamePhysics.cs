@@ -158,8 +158,6 @@ public class GamePhysics:PhysicsScene{
 		sceneBodies[num].rotation=sceneBodies[bodyId1].rotation;
 		sceneBodies[num].shapeIndex=(uint)ShapeType.SMALL_BOX;
 		
-		uint bodyId2=(uint)num;
-		
 		return sceneBodies[num];
 		//need to create joint now seperately as body is added
 	}
